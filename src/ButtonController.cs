@@ -428,8 +428,8 @@ public class ButtonController : MonoBehaviour
 
 	public void PlayMenu()
 	{
-		gameController.VoiceOver(0);
 		EnablePannel(characterSelectionPannel);
+		gameController.VoiceOver(0);
 		ArrayStatus (selectionStickman,true);
 	}
 

@@ -247,7 +247,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	public void StopVoice(){
-	
+		voiceOver.Stop ();
 	}
 	public void VoiceOver(int index){
 		voiceOver.PlayOneShot (voiceOvers [index]);
