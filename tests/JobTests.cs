@@ -295,6 +295,9 @@ public class JobTests
 		Assert.Contains("coins: 200 |", scene.Status());
 		Assert.Equal(1, AudioListener.volume);
 		Assert.False(AppController.adShowing);
+		Vungle.playAd(VungleScript.vunglePlacementID);
+		scene.Run("wait 0.1");
+		Assert.Contains("coins: 200 |", scene.Status());
 	}
 
 	[Fact]
