@@ -217,7 +217,7 @@ public class Scene
 	/// <summary>A button: the public ButtonController method, with an int or an object's name.</summary>
 	public void Click(string method, string argument = null)
 	{
-		var m = typeof(ButtonController).GetMethod(method);
+		var m = typeof(ButtonController).GetMethod(method) ?? throw new ArgumentException("no button " + method);
 		var parameters = m.GetParameters();
 		object value = parameters.Length == 0 ? null : parameters[0].ParameterType == typeof(int) ? int.Parse(argument) : GameObject.Find(argument);
 		m.Invoke(buttons, parameters.Length == 0 ? null : new[] { value });
