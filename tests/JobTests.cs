@@ -308,9 +308,9 @@ public class JobTests
 		Assert.Contains("answer: unpaid", output.ToString());
 		Assert.Contains("coins: 0 |", scene.Status());
 		UnityPurchasing.paid = true;
-		Run(scene, "click InAppProduct 1");
-		Run(scene, "click InAppProduct 2");
-		Run(scene, "click InAppProduct 3");
+		scene.Run("click InAppProduct 1");
+		scene.Run("click InAppProduct 2");
+		scene.Run("click InAppProduct 3");
 		Assert.Contains("coins: 17000 |", scene.Status());
 		scene.Run("click InAppProduct 4");
 		scene.Run("click Store");
