@@ -121,7 +121,11 @@ public class Scene
 			tool.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
 			tool.AddComponent<Rigidbody2D>().mass = i + 1;
 			tool.AddComponent<Animator>();
-			tool.AddComponent<Draging>().spriteToChange = new Sprite[0];
+			tool.AddComponent<SpriteRenderer>().sprite = new Sprite { name = "tool " + i };
+			var draging = tool.AddComponent<Draging>();
+			draging.spriteToChange = new[] { tool.GetComponent<SpriteRenderer>().sprite, new Sprite { name = "held tool " + i } };
+			draging.clickOn = Make("Grab Mark " + i, tool.transform);
+			draging.clickOn.SetActive(false);
 		}
 		buttons.notEnoughCoins = Make("Not Enough Coins");
 		buttons.notEnoughCoins.AddComponent<NoCoins>().coins = Add<Animator>("Coin", buttons.notEnoughCoins.transform);
@@ -139,7 +143,7 @@ public class Scene
 
 		Make("MyIAPManager").AddComponent<MyIAPManager>();
 		Make("Vungle").AddComponent<VungleScript>();
-		shown = panels.Concat(buttons.hatButtons).Concat(buttons.glovesButtons).Concat(buttons.shoesButtons).Concat(buttons.tools)
+		shown = panels.Concat(buttons.hatButtons).Concat(buttons.glovesButtons).Concat(buttons.shoesButtons).Concat(buttons.tools).Concat(buttons.tools.Select(t => t.GetComponent<Draging>().clickOn))
 			.Concat(new[] { buttons.notEnoughCoins, game.levelCleared[0], game.newLevel[0] }).ToArray();
 		PlayerLoop.LoadScene();
 		Frame();

@@ -76,7 +76,7 @@ public class Drag : MonoBehaviour
         }
 
 
-        if (shine == null)
+        if (shine != null)
         {
             EyeShine();
         }

@@ -72,10 +72,9 @@ public class Draging : MonoBehaviour
         else
         {
             anim.SetTrigger("End");
-            check = false;
         }
 
-        if (Utility.getTouched_Phase2D() == TouchPhase.Ended && check)
+        if ((Utility.getTouched_Phase2D() == TouchPhase.Ended || GameController.levelClearedBool) && check)
         {
             check = false;
             anim.SetTrigger("End");

@@ -153,6 +153,13 @@ public class JobTests
 		scene.Run("drag " + rightArm + " 1284 540");
 		scene.Run("drag 1284 540 " + rightArm);
 		Assert.Equal(2, PlayerPrefs.GetInt("totalHits"));
+		// A level cleared while the tool is held lets go of it.
+		PlayerPrefs.SetInt("totalHits", 19);
+		scene.Run("wait 1");
+		scene.Run("drag " + rightArm + " 1284 540");
+		scene.Run("drag 1284 540 " + rightArm);
+		Assert.StartsWith("shown: Play, Tool 0, Not Enough Coins, Level Cleared |", scene.Status());
+		Assert.Equal("tool 0", scene.buttons.tools[0].GetComponent<SpriteRenderer>().sprite.name);
 	}
 
 	[Fact]
