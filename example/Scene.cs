@@ -121,9 +121,9 @@ public class Scene
 			tool.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
 			tool.AddComponent<Rigidbody2D>().mass = i + 1;
 			tool.AddComponent<Animator>();
-			tool.AddComponent<SpriteRenderer>().sprite = new Sprite { name = "tool " + i };
 			var draging = tool.AddComponent<Draging>();
-			draging.spriteToChange = new[] { tool.GetComponent<SpriteRenderer>().sprite, new Sprite { name = "held tool " + i } };
+			draging.spriteToChange = Sprites("tool " + i, 2);
+			tool.AddComponent<SpriteRenderer>().sprite = draging.spriteToChange[0];
 			draging.clickOn = Make("Grab Mark " + i, tool.transform);
 			draging.clickOn.SetActive(false);
 		}

@@ -159,7 +159,7 @@ public class JobTests
 		scene.Run("drag " + rightArm + " 1284 540");
 		scene.Run("drag 1284 540 " + rightArm);
 		Assert.StartsWith("shown: Play, Tool 0, Not Enough Coins, Level Cleared |", scene.Status());
-		Assert.Equal("tool 0", scene.buttons.tools[0].GetComponent<SpriteRenderer>().sprite.name);
+		Assert.Equal("tool 0 0", scene.buttons.tools[0].GetComponent<SpriteRenderer>().sprite.name);
 	}
 
 	[Fact]
