@@ -186,7 +186,7 @@ public class Drag : MonoBehaviour
                 PlayerPrefs.SetInt("totalHits", PlayerPrefs.GetInt("totalHits") + 1);
                 PlayerPrefs.Save();
                 CheckLevel();
-                Shashkay(Utility.getPositionVector2());
+                HitEffects(Utility.getPositionVector2());
 
 
                 CalculateDistance();
@@ -207,7 +207,7 @@ public class Drag : MonoBehaviour
         gameController.Hit();
     }
 
-    void Shashkay(Vector2 pos)
+    void HitEffects(Vector2 pos)
     {
 
         gameController.ChangeExpressions(stickmanNumber);
@@ -393,7 +393,7 @@ public class Drag : MonoBehaviour
             if (bone)
             {
 
-                Shashkay(coll.contacts[0].point);
+                HitEffects(coll.contacts[0].point);
 
             }
             else
