@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Draging : MonoBehaviour
 {
-    Vector3 Initial_posoition;
+    Vector3 initialPosition;
     Vector2 offset;
     public float moveAway;
     bool check;
@@ -11,7 +11,7 @@ public class Draging : MonoBehaviour
     public Sprite[] spriteToChange;
     public bool changeSorting;
     public int sortingLayer;
-    int initlsort;
+    int initialSortingOrder;
 
     Animator anim;
 
@@ -29,7 +29,7 @@ public class Draging : MonoBehaviour
             offset = new Vector2(gameObject.transform.position.x - Utility.getPositionVector2().x, gameObject.transform.position.y + moveAway - Utility.getPositionVector2().y);
 
             check = true;
-            Initial_posoition = transform.position;
+            initialPosition = transform.position;
 
             if (clickOff != null)
             {
@@ -39,7 +39,7 @@ public class Draging : MonoBehaviour
             if (changeSorting)
             {
                 // The original sorting order is saved so release can restore it.
-                initlsort = GetComponent<SpriteRenderer>().sortingOrder;
+                initialSortingOrder = GetComponent<SpriteRenderer>().sortingOrder;
                 GetComponent<SpriteRenderer>().sortingOrder = sortingLayer;
             }
 
@@ -91,7 +91,7 @@ public class Draging : MonoBehaviour
 
             if (changeSorting)
             {
-                GetComponent<SpriteRenderer>().sortingOrder = initlsort;
+                GetComponent<SpriteRenderer>().sortingOrder = initialSortingOrder;
 
             }
 
