@@ -14,7 +14,7 @@ public class GameController : MonoBehaviour {
     public AudioClip[] boneBreaking;
     public AudioSource boneBreak;
     public AudioSource destroyed;
-    AudioSource audioSources;
+    AudioSource audioSource;
     public AudioClip[] hitVoiceOvers;
     public AudioClip[] freeVoiceOvers;
     public AudioSource voiceOver;
@@ -28,7 +28,7 @@ public class GameController : MonoBehaviour {
 	// Use this for initialization
 
 	void Awake(){
-		audioSources=gameObject.GetComponent<AudioSource> ();
+		audioSource=gameObject.GetComponent<AudioSource> ();
 	}
 	void Start () {
 		DestroyedText ();
@@ -38,7 +38,7 @@ public class GameController : MonoBehaviour {
     }
 
 	public void Hit () {
-        audioSources.PlayOneShot(hit[soundCount]);
+        audioSource.PlayOneShot(hit[soundCount]);
 		
 		// Cycles through the hit clips, wrapping to the first after the last.
 		if(soundCount<hit.Length-1){
