@@ -73,7 +73,7 @@ public class GameController : MonoBehaviour {
 		ButtonController.UpdateCoins(10 * PlayerPrefs.GetInt("Level"));
 
 		if(Social.localUser.authenticated) {
-			Social.ReportScore(PlayerPrefs.GetInt ("Level"), "YOUR_LEVEL_LEADERBOARD_ID", (bool success) => {
+			Social.ReportScore(PlayerPrefs.GetInt ("Level"), GPGSIds.leaderboard_level, (bool success) => {
 				
 			});
 
@@ -192,7 +192,7 @@ public class GameController : MonoBehaviour {
         destroyed.Play();
 
 		if(Social.localUser.authenticated) {
-			Social.ReportScore(PlayerPrefs.GetInt ("Destroyed"), "YOUR_DESTROYED_LEADERBOARD_ID", (bool success) => {
+			Social.ReportScore(PlayerPrefs.GetInt ("Destroyed"), GPGSIds.leaderboard_destroyed, (bool success) => {
 
 			});
 
