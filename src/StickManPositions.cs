@@ -5,14 +5,14 @@ public class StickManPositions : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		// Interval is drawn once; child 1 then gets an upward 10–19 impulse at that pace.
-		InvokeRepeating ("CallIt", 3f,Random.Range(2.5f,3f));
+		InvokeRepeating ("Hop", 3f,Random.Range(2.5f,3f));
 	}
 	
 	void OnEnable () {
 		
 	}
 
-	void CallIt(){
+	void Hop(){
 		transform.GetChild (1).GetComponent<Rigidbody2D> ().AddForce (new Vector2 (0, Random.Range (10, 20)), ForceMode2D.Impulse);
 	}
 	void Update () {
