@@ -43,7 +43,7 @@ public class ButtonController : MonoBehaviour
 	public int[] itemsPrices;
 	public Text[] itemPrice;
 	public GameObject notEnoughCoins;
-	float timeScale,fixedTimeScale;
+	float timeScale,fixedDeltaTime;
 	public GameObject item;
 	public Sprite[] itemSprites;
 	bool itemSelected;
@@ -204,7 +204,7 @@ public class ButtonController : MonoBehaviour
 	{
 		// Puts back the time settings that Pause stored.
 		Time.timeScale=timeScale;
-		Time.fixedDeltaTime=fixedTimeScale;
+		Time.fixedDeltaTime=fixedDeltaTime;
 		EnableGamePlay();
 	}
  
@@ -333,7 +333,7 @@ public class ButtonController : MonoBehaviour
 		{
 			// Saves the time settings so Resume can put them back.
 			timeScale=Time.timeScale;
-			fixedTimeScale=Time.fixedDeltaTime;
+			fixedDeltaTime=Time.fixedDeltaTime;
 		EnablePannel(pausePannel);
 		}
 	}

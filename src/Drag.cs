@@ -46,7 +46,7 @@ public class Drag : MonoBehaviour
     bool toolHit;
     public int stickmanNumber;
     float timeScale;
-    float fixedTimeScale;
+    float fixedDeltaTime;
     public bool check;
     /// <summary>
     /// Links this limb to the controller's shared state: mouth slot, particle pool and the body
@@ -99,7 +99,7 @@ public class Drag : MonoBehaviour
 
         // These values are captured before any slow motion so JoinAgain can restore them.
         timeScale = Time.timeScale;
-        fixedTimeScale = Time.fixedDeltaTime;
+        fixedDeltaTime = Time.fixedDeltaTime;
 
         ResetStickMan();
 
@@ -108,7 +108,7 @@ public class Drag : MonoBehaviour
     private void JoinAgain()
     {
         Time.timeScale = timeScale;
-        Time.fixedDeltaTime = fixedTimeScale;
+        Time.fixedDeltaTime = fixedDeltaTime;
         gameController.SpawnAgain();
         bonesBreaked = 0;
         allBonesBreaked = false;
