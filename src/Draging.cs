@@ -5,7 +5,7 @@ public class Draging : MonoBehaviour
     Vector3 initialPosition;
     Vector2 offset;
     public float moveAway;
-    bool check;
+    bool dragging;
     public GameObject clickOff;
     public GameObject clickOn;
     public Sprite[] spriteToChange;
@@ -28,7 +28,7 @@ public class Draging : MonoBehaviour
             // The offset keeps the grab point under the finger, raised by moveAway.
             offset = new Vector2(gameObject.transform.position.x - Utility.getPositionVector2().x, gameObject.transform.position.y + moveAway - Utility.getPositionVector2().y);
 
-            check = true;
+            dragging = true;
             initialPosition = transform.position;
 
             if (clickOff != null)
@@ -58,7 +58,7 @@ public class Draging : MonoBehaviour
         // After the level clears, the drag is cancelled and End is triggered every frame.
         if (!GameController.levelClearedBool)
         {
-            if (check)
+            if (dragging)
             {
                 // The dragged object stays within x -5..5 and y -2.5..2.5, and its z is kept.
                 transform.position = new Vector3(Mathf.Clamp(Utility.getPositionVector2().x + offset.x, -5, 5), Mathf.Clamp(Utility.getPositionVector2().y + offset.y, -2.5f, 2.5f), transform.position.z);
@@ -74,9 +74,9 @@ public class Draging : MonoBehaviour
             anim.SetTrigger("End");
         }
 
-        if ((Utility.getTouched_Phase2D() == TouchPhase.Ended || GameController.levelClearedBool) && check)
+        if ((Utility.getTouched_Phase2D() == TouchPhase.Ended || GameController.levelClearedBool) && dragging)
         {
-            check = false;
+            dragging = false;
             anim.SetTrigger("End");
 
             if (spriteToChange.Length != 0)
