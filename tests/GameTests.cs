@@ -11,9 +11,9 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each job of the game on the scene that the example builds, played through its commands.
+/// What the player does in the game, on the scene that the example builds, played through its commands.
 /// </summary>
-public class JobTests
+public class GameTests
 {
 	// Screen points of the figure's limbs at x = 0, as the README gives them.
 	const string head = "960 702", rightArm = "1046 605", leftArm = "874 605", leftLeg = "922 443", rightLeg = "998 443";
